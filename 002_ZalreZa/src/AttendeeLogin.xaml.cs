@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using FontAwesome;
 using ZalreZa.Controller;
 using ZalreZa.Model;
 using Newtonsoft.Json.Linq;        

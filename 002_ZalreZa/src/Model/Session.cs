@@ -55,7 +55,7 @@ namespace ZalreZa.Model
 
         public void GoToDetailsPage()
         {
-            Application.Current.MainPage = new NavigationPage(new SessionInformaton(this));
+            Application.Current.MainPage = new NavigationPage(new SessionInformaton(this, null));
         }
     }
 }

@@ -1,0 +1,11 @@
+using System;
+
+namespace ZalreZa.Model
+{
+    public class Event
+    {
+        public Guid EventId { get; set; }
+
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZalreZa.Model
+{
+    public class OfferingPrice
+    {
+    }
+}
