@@ -20,7 +20,7 @@ namespace ZalreZa {
                 if (testMode) {
                     return "https://apit.events-signup.example/api/Mobile";
                 }
-                return "https://api.events-signup.example/api/Mobile";
+                return System.Environment.GetEnvironmentVariable("ZALREZA_API") ?? "https://api.events-signup.example/api/Mobile";
             }
         }
 
