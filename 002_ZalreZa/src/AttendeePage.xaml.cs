@@ -14,6 +14,11 @@ namespace ZalreZa
         public AttendeePage(Barcode attendeeJson, Guid eventId)
         {
             InitializeComponent();
+            // Selecting an agenda item opens that session's details.
+            agenda.ItemSelected += (sender, e) =>
+            {
+                ShowSessionDetails(sender, e, ((AttendeeSession)e.SelectedItem).Session);
+            };
             try
             {
                 if (eventId != Guid.Empty) 

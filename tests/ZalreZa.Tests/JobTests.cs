@@ -136,6 +136,14 @@ namespace ZalreZa.Tests
         }
 
         [Fact]
+        public void AgendaOpensTheSessionDetailsAndComesBack()
+        {
+            string output = Run("tap OnAttendeeLogin\ntype Confirmation SPR-1001\ntap OnLoginButtonClicked\nselect agenda 1\ntap BackButtonClicked\n");
+            Assert.Contains("== SessionInformaton\nTesting workshop\nHands-on tests for mobile apps.\n[BackButtonClicked]\n", output);
+            Assert.StartsWith("== AttendeePage\n[OnBackClicked]\n Welcome, Ada Lovelace\n", LastScreen(output));
+        }
+
+        [Fact]
         public void CameraScanChecksInFromTheHostPage()
         {
             string output = Run(HostPage + "tap OnBarcodeButtonClicked\ntap OnScanButtonClicked\nscan SPR-1001\n", "--camera");
