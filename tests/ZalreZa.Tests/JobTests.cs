@@ -68,11 +68,11 @@ namespace ZalreZa.Tests
         [Fact]
         public void SettingsPickTheHostOfLaterCalls()
         {
-            string output = Run("tap OnSettingsClicked\ncheck Test\ntap OnBackButtonClicked\ntap OnAttendeeLogin\ntype Confirmation X\ntap OnLoginButtonClicked\n");
-            Assert.Equal("https://apit.events-signup.example/api/Mobile", ((App)Application.Current).apiEndpoint);
+            const string checkIn = "tap OnAttendeeLogin\ntype Confirmation X\ntap OnLoginButtonClicked\ntap OnBackClicked\n";
+            string output = Run("tap OnSettingsClicked\ncheck Test\ntap OnBackButtonClicked\n" + checkIn
+                + "tap OnSettingsClicked\ncheck Prod\ntap OnBackButtonClicked\n" + checkIn);
             Assert.Contains(": https://apit.events-signup.example/api/Mobile/Checkin/X/", output);
-
-            Run("tap OnSettingsClicked\ncheck Prod\ntap OnBackButtonClicked\n");
+            Assert.Contains("(404) Not Found. : " + Environment.GetEnvironmentVariable("ZALREZA_API") + "/Checkin/X/", output);
             Assert.Equal(Environment.GetEnvironmentVariable("ZALREZA_API"), ((App)Application.Current).apiEndpoint);
         }
 
