@@ -2,7 +2,6 @@
 // page that becomes the main page is shown as enabled, and each alert is written to standard
 // output and answered as if OK was pressed.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
