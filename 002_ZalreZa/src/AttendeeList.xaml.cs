@@ -108,7 +108,7 @@ namespace ZalreZa
         private void LoadAttendees()
         {
             // Network and null-response failures reach the outer catch; parsing failures are
-            // swallowed by the inner one.
+            // alerted by the inner one.
             try
             {
                 //request attendee list from server
@@ -122,7 +122,7 @@ namespace ZalreZa
                     if (apiResponse.authorization.authorized == true)
                     {
                         // Any failure casting or converting the message leaves the list empty
-                        // without telling the user.
+                        // and is alerted.
                         try
                         {
                             //parse list
@@ -144,13 +144,14 @@ namespace ZalreZa
                    
                             }
                         }
-                        catch
+                        catch (Exception exception)
                         {
-
+                            DisplayAlert("Alert", "A error occurred while contacting the server." +
+                                                  exception.Message, "OK");
                         }
                     }
                     else
-                        DisplayAlert("Alert", (string)apiResponse.message, "OK");
+                        DisplayAlert("Alert", apiResponse.message.ToString(), "OK");
                 }
             }
             //alert general error

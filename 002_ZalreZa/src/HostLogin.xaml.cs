@@ -70,14 +70,14 @@ namespace ZalreZa
                             JArray json = (JArray)response.message;
                             ((App)Application.Current).currentEvents = json.ToObject<List<Event>>();
                         }
-                        catch
+                        catch (Exception ex)
                         {
-
+                            DisplayAlert("Alert", "A error occurred while contacting the server." + ex.Message, "OK");
                         }
                     }
                     else
                     {
-                        DisplayAlert("Alert", (string)response.message, "OK");
+                        DisplayAlert("Alert", response.message.ToString(), "OK");
                     }
                 }
             }

@@ -1,5 +1,6 @@
 using Plugin.Media;
 using Plugin.SimpleAudioPlayer;
+using SkiaSharp;
 using ZalreZa.Controller;
 using ZalreZa.Model;
 using System;
@@ -176,7 +177,7 @@ namespace ZalreZa
             // code.
             if (CrossMedia.Current.IsCameraAvailable)
             {
-                var status = Permissions.RequestAsync<Permissions.Camera>().Result;
+                var status = await Permissions.RequestAsync<Permissions.Camera>();
                 if (status == PermissionStatus.Granted)
                 {
                     BarcodeScanView.IsVisible = true;
@@ -198,8 +199,10 @@ namespace ZalreZa
                     await DisplayAlert("Image File", photo.FullPath, "OK");
 
                     int dest = 300;
+                    // The picked image file is decoded, then scaled to dest pixels a side in grey.
+                    SKBitmap pixels = SKBitmap.Decode(theImage).Resize(new SKImageInfo(dest, dest, SKColorType.Gray8), SKFilterQuality.High);
                     QRCodeReader reader = new QRCodeReader();
-                    BinaryBitmap imgBitmap = new BinaryBitmap(new HybridBinarizer(new RGBLuminanceSource(theImage, dest, dest,RGBLuminanceSource.BitmapFormat.Unknown)));
+                    BinaryBitmap imgBitmap = new BinaryBitmap(new HybridBinarizer(new RGBLuminanceSource(pixels.Bytes, dest, dest,RGBLuminanceSource.BitmapFormat.Gray8)));
 
                     // A null result means no QR code was found in the image.
                     Result resultText = reader.decode(imgBitmap);

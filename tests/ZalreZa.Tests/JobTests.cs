@@ -5,9 +5,11 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.Hosting;
+using SkiaSharp;
 using Xamarin.Forms;
 using Xunit;
 using ZXing;
+using ZXing.Common;
 using ZXing.QrCode;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -175,17 +177,30 @@ namespace ZalreZa.Tests
             Assert.StartsWith("== AttendeePage\n[OnBackClicked]\n Welcome, Grace Hopper\n Event: Autumn Makers Fair\n", LastScreen(output));
         }
 
+        /// <summary>
+        /// Writes the matrix as a PNG file, as a phone's photo or screenshot is compressed.
+        /// </summary>
+        static string Png(BitMatrix matrix)
+        {
+            string path = Path.GetTempFileName();
+            using (SKBitmap image = new SKBitmap(matrix.Width, matrix.Height))
+            {
+                for (int x = 0; x < matrix.Width; x++)
+                {
+                    for (int y = 0; y < matrix.Height; y++)
+                    {
+                        image.SetPixel(x, y, matrix[x, y] ? SKColors.Black : SKColors.White);
+                    }
+                }
+                File.WriteAllBytes(path, image.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+            }
+            return path;
+        }
+
         [Fact]
         public void PickedImageIsDecodedAndCheckedIn()
         {
-            var matrix = new QRCodeWriter().encode("AUT-2001", BarcodeFormat.QR_CODE, 300, 300);
-            byte[] pixels = new byte[300 * 300];
-            for (int i = 0; i < pixels.Length; i++)
-            {
-                pixels[i] = matrix[i % 300, i / 300] ? (byte)0 : (byte)255;
-            }
-            string code = Path.GetTempFileName();
-            File.WriteAllBytes(code, pixels);
+            string code = Png(new QRCodeWriter().encode("AUT-2001", BarcodeFormat.QR_CODE, 400, 320));
             string output = Run("tap QuickScan\ntap OnScanButtonClicked\n" + code + "\n");
             Assert.Contains("Sound: 1668 bytes\n== ScanBarcode\n Name: Grace Hopper\n", output);
         }
@@ -193,8 +208,7 @@ namespace ZalreZa.Tests
         [Fact]
         public void PickedImageWithoutACodeAlertsAndACancelChangesNothing()
         {
-            string blank = Path.GetTempFileName();
-            File.WriteAllBytes(blank, Enumerable.Repeat((byte)255, 300 * 300).ToArray());
+            string blank = Png(new BitMatrix(300));
             string output = Run("tap QuickScan\ntap OnScanButtonClicked\n" + blank + "\ntap OnScanButtonClicked\n\n");
             Assert.Contains("Alert: Unable to decode barcode data", output);
             string[] screens = output.Split("> ");

@@ -102,16 +102,6 @@ namespace ZalreZa.Controller
 
                 httpWebRequest.ContentType = "application/json";
 
-                byte[] data = Encoding.UTF8.GetBytes(parameters);
-
-                httpWebRequest.ContentLength = data.Length;
-
-                Stream stream = httpWebRequest.GetRequestStream();
-
-                stream.Write(data, 0, data.Length);
-
-                stream.Close();
-
                 if(!string.IsNullOrEmpty(auth))
                 {
                     httpWebRequest.Headers.Add("Authorization", "Bearer " + auth);
@@ -121,6 +111,16 @@ namespace ZalreZa.Controller
                 {
                     httpWebRequest.Headers.Add("token", ((App)App.Current).logedInUser.token);
                 }
+
+                byte[] data = Encoding.UTF8.GetBytes(parameters);
+
+                httpWebRequest.ContentLength = data.Length;
+
+                Stream stream = httpWebRequest.GetRequestStream();
+
+                stream.Write(data, 0, data.Length);
+
+                stream.Close();
 
                 var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
 
