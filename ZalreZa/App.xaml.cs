@@ -28,7 +28,7 @@ namespace ZalreZa {
             InitializeComponent ();
 
             MainPage = new NavigationPage ( new Home () );
-            ((App)App.Current).currentActivity = new Model.Activity ();
+            currentActivity = new Model.Activity ();
         }
 
         protected override void OnStart () {

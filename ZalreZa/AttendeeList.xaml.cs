@@ -128,7 +128,7 @@ namespace ZalreZa
                             //parse list
                             JArray jArray = (JArray)apiResponse.message;
                             //fill list view
-                            attendees.ItemsSource = ((JToken)jArray).ToObject<ObservableCollection<AttendeeSummaryView>>();
+                            attendees.ItemsSource = jArray.ToObject<ObservableCollection<AttendeeSummaryView>>();
                             attendees.HorizontalScrollBarVisibility = ScrollBarVisibility.Always;
                             attendees.SelectionMode = ListViewSelectionMode.Single;
                             // Enumerates the collection just assigned, so colours are set before

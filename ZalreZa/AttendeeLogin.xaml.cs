@@ -34,10 +34,9 @@ namespace ZalreZa
                 // The code becomes a path segment, so encoding keeps characters such as '/' or '?'
                 // from changing the route.
                 string parameter = WebUtility.UrlEncode(Confirmation.Text);
-                ApiResponse response = null;
                 // The route takes the confirmation code followed by a GUID; Guid.Empty is sent
                 // here, and the same value is passed to AttendeePage.
-                response = RegistrationAPI.getReqest("/Checkin/" + parameter  + "/"+ Guid.Empty.ToString(),"");
+                ApiResponse response = RegistrationAPI.getReqest("/Checkin/" + parameter  + "/"+ Guid.Empty.ToString(),"");
                 if (response != null && response.success)
                 {
                     // A successful response whose message is not a JSON object leaves the screen

@@ -11,7 +11,7 @@ namespace ZalreZa
         private Barcode BarcodeData;
         private Guid _eventId = Guid.Empty;
 
-        public AttendeePage(Barcode attendeeJson, Guid eventId)
+        public AttendeePage(Barcode attendeeBarcode, Guid eventId)
         {
             InitializeComponent();
             // Selecting an agenda item opens that session's details.
@@ -25,9 +25,9 @@ namespace ZalreZa
                 {
                     _eventId = eventId;
                 }
-                if (attendeeJson != null) 
+                if (attendeeBarcode != null) 
                 {
-                    BarcodeData = attendeeJson;
+                    BarcodeData = attendeeBarcode;
                     // The XAML bindings (names, Event, Status, Cart, Sessions) resolve against
                     // this object; a null barcode leaves those fields blank.
                     this.BindingContext = BarcodeData;

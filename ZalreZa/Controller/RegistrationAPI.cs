@@ -47,24 +47,24 @@ namespace ZalreZa.Controller
 
                     if (!string.IsNullOrEmpty(responseString))
                     {
-                        var i = JObject.Parse(responseString).ToObject(typeof(ApiResponse));
+                        var parsedResponse = JObject.Parse(responseString).ToObject(typeof(ApiResponse));
 
-                        if (i != null && 
-                            i is ApiResponse)
+                        if (parsedResponse != null && 
+                            parsedResponse is ApiResponse)
                         {
-                            apiResponse = (ApiResponse)i;
+                            apiResponse = (ApiResponse)parsedResponse;
 
-                            string temp = Security.DecryptStringAES(Convert.FromBase64String((string)apiResponse.message));
+                            string decryptedMessage = Security.DecryptStringAES(Convert.FromBase64String((string)apiResponse.message));
 
-                            temp = temp.Replace("\r\n", "");
+                            decryptedMessage = decryptedMessage.Replace("\r\n", "");
 
-                            if (temp.Trim().StartsWith("["))
+                            if (decryptedMessage.Trim().StartsWith("["))
                             {
-                                apiResponse.message = JArray.Parse(temp);
+                                apiResponse.message = JArray.Parse(decryptedMessage);
                             }
                             else
                             {
-                                apiResponse.message = JObject.Parse(temp);
+                                apiResponse.message = JObject.Parse(decryptedMessage);
                             }
                         }
                     }
@@ -130,24 +130,24 @@ namespace ZalreZa.Controller
 
                     if (!string.IsNullOrEmpty(responseString))
                     {
-                        var i = JObject.Parse(responseString).ToObject(typeof(ApiResponse));
+                        var parsedResponse = JObject.Parse(responseString).ToObject(typeof(ApiResponse));
 
-                        if (i != null && 
-                            i is ApiResponse)
+                        if (parsedResponse != null && 
+                            parsedResponse is ApiResponse)
                         {
-                            response = (ApiResponse)i;
+                            response = (ApiResponse)parsedResponse;
 
-                            string temp = Security.DecryptStringAES(Convert.FromBase64String((string)response.message));
+                            string decryptedMessage = Security.DecryptStringAES(Convert.FromBase64String((string)response.message));
 
-                            temp = temp.Replace("\r\n", "");
+                            decryptedMessage = decryptedMessage.Replace("\r\n", "");
 
-                            if (temp.Trim().StartsWith("["))
+                            if (decryptedMessage.Trim().StartsWith("["))
                             {
-                                response.message = JArray.Parse(temp);
+                                response.message = JArray.Parse(decryptedMessage);
                             }
                             else
                             {
-                                response.message = JObject.Parse(temp);
+                                response.message = JObject.Parse(decryptedMessage);
                             }
                         }
                     }

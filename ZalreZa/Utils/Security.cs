@@ -105,9 +105,7 @@ namespace ZalreZa.Utils
 
             byte[] IV = Encoding.UTF8.GetBytes("PLACEHOLDER_KEY1");
 
-            byte[] cb = EncryptStringToBytes(cipherText, Key, IV);
-
-            return cb;
+            return EncryptStringToBytes(cipherText, Key, IV);
         }
 
         public static string DecryptStringAES(byte[] cipherText)
@@ -116,9 +114,7 @@ namespace ZalreZa.Utils
 
             byte[] IV = Encoding.UTF8.GetBytes("PLACEHOLDER_KEY1");
 
-            string t = DecryptStringFromBytes(cipherText, Key, IV);
-
-            return t;
+            return DecryptStringFromBytes(cipherText, Key, IV);
         }
     }
 }
